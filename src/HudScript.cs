@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class HudScript : MonoBehaviour
+{
+    public GameObject hudItems;
+}
