@@ -165,7 +165,7 @@ public class PrisonerBehaviour : MonoBehaviour
             }
             // Forcing counter to TCount while out of range makes the waypoint branch below
             // re-issue a destination each frame; in range, counter 0 lets the attack branch run.
-            if (Vector3.Distance(transform.position, currentTarget.position) > distThreshold)
+            if (Vector3.Distance(transform.position, thiefTarget.transform.position) > distThreshold)
             {
                 DestSet = false;
                 counter = TCount;
@@ -293,8 +293,10 @@ public class PrisonerBehaviour : MonoBehaviour
 				}
 			}else{//for main character
 
-				if (GetComponent<EnemyScript> ().currentHealth > 0)
+				if (GetComponent<EnemyScript> ().currentHealth > 0) {
+					animator.SetInteger ("State", 28);
 					playerScript.DamageHealth (shootDamage);
+				}
 
 				if (playerScript.playerCurrentHealth <= 0) {
 					isShooting = false;
