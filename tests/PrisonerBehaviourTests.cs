@@ -109,9 +109,9 @@ public class PrisonerBehaviourTests : LevelTest
         Assert.NotEqual(cover.transform.position, disabled.GetComponent<NavMeshAgent>().destination);
 
         Assert.True(RunUntil(() => Vector3.Distance(guard.transform.position, cover.transform.position) <= 5, 10));
-        Assert.True(RunUntil(() => !agent.destination.Equals(cover.transform.position), 5));
+        Assert.True(RunUntil(() => Vector3.Distance(guard.transform.position, cover.transform.position) > 10, 10));
         mouseLook.TriggerPanic();
-        Engine.Run(1);
+        Engine.Frame();
         Assert.NotEqual(cover.transform.position, agent.destination);
     }
 
