@@ -1,7 +1,7 @@
 using UnityEngine;
 
 // Plays the host's part: loads one small level in code, presses Begin, runs the frame loop, kills
-// the boss with the player's shot at 3 s and prints the level once a second of game time.
+// the boss with the player's shot at 7 s and prints the level once a second of game time.
 PlayerScript player = Level.Load();
 player.transform.position = new Vector3(0, 2, 0);
 
@@ -41,11 +41,11 @@ gunman.ShootPoint = Level.Waypoint(Level.Add("Gunman Cover"), new Vector3(30, 0,
 gunman.ShootPoint.transform.rotation = Quaternion.LookRotation(player.transform.position - gunman.ShootPoint.transform.position);
 
 Constants.BeginPressed = true;
-for (int second = 1; second <= 12; second++)
+for (int second = 1; second <= 14; second++)
 {
-    if (second == 4)
+    if (second == 8)
     {
-        System.Console.WriteLine("t=3s: the player shoots the boss");
+        System.Console.WriteLine("t=7s: the player shoots the boss");
         bossTarget.Enemy.setDamage(100, boss.transform.position);
         player.GetComponent<MouseLook>().TriggerPanic();
     }
