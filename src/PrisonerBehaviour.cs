@@ -177,7 +177,7 @@ public class PrisonerBehaviour : MonoBehaviour
         }
         AttackDelayTimer += Time.deltaTime;
         counter += Time.deltaTime;
-        if (_enemyScript.currentHealth < 0)
+        if (_enemyScript.currentHealth <= 0)
         {
             StopCoroutine("fire");
         }
@@ -280,12 +280,10 @@ public class PrisonerBehaviour : MonoBehaviour
 			if(ShootingTarget){
 				EnemyScript es = ShootingTarget.GetComponent<EnemyScript>();
 				
-				// A dead shooter still deals damage to an EnemyScript target; only the animation
-				// is skipped.
-				if (GetComponent<EnemyScript> ().currentHealth > 0)
+				if (GetComponent<EnemyScript> ().currentHealth > 0) {
 					animator.SetInteger ("State", 28);
-
-				es.setDamage (shootDamage, ShootingTarget.transform.position);
+					es.setDamage (shootDamage, ShootingTarget.transform.position);
+				}
 
 				if(es.currentHealth <= 0){
 					isShooting = false;
@@ -464,7 +462,7 @@ public class PrisonerBehaviour : MonoBehaviour
             stolenItem.SetActive(true);
             yield return new WaitForSeconds(2f);
             counter = TCount;
-            Point[] targets = enemyTarget.GetComponent<PrisonerBehaviour>().TargetGO.GetComponentsInChildren<Point>();
+            Point[] targets = tempbehav.TargetPoints;
             // Every second waypoint of the victim's route becomes this thief, at indices 0, 2, 4
             // and so on.
             for (int i = 0; i < targets.Length; i += 2)
@@ -538,6 +536,7 @@ public class PrisonerBehaviour : MonoBehaviour
     {
         animator.SetInteger("State", 27);
         isShooting = true;
+        StopCoroutine("fire");
         StartCoroutine("fire");
         StartCoroutine("LookAtTarget");
     }
@@ -720,7 +719,7 @@ public class PrisonerBehaviour : MonoBehaviour
             yield return new WaitForSeconds(1f);
             Quaternion targetRotation = Quaternion.LookRotation(transform.position - enemyTarget.transform.position);
             float rotThreshold = 1f;
-            while (Constants.AngleDiff(this.transform.rotation.eulerAngles.y, targetRotation.eulerAngles.y) > rotThreshold)
+            while (Constants.AngleDiff(enemyTarget.transform.rotation.eulerAngles.y, targetRotation.eulerAngles.y) > rotThreshold)
             {
                 targetRotation = Quaternion.LookRotation(transform.position - enemyTarget.transform.position);
 

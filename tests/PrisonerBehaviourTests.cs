@@ -164,6 +164,12 @@ public class PrisonerBehaviourTests : LevelTest
         truck.IsVehicleEnemy = true;
         truck.canShoot = true;
         truck.shootDamage = 10;
+        PrisonerBehaviour gunTruck = Level.Character("Gun Truck", new Vector3(-20, 0, 20), null);
+        gunTruck.IsVehicleEnemy = true;
+        gunTruck.canShoot = true;
+        gunTruck.shootDamage = 10;
+        EnemyScript target = Level.Add("Target", null, new Vector3(-40, 0, 40)).AddComponent<EnemyScript>();
+        gunTruck.ShootingTarget = target.transform;
         MouseLook mouseLook = player.GetComponent<MouseLook>();
         Constants.BeginPressed = true;
         Engine.Run(1);
@@ -175,6 +181,14 @@ public class PrisonerBehaviourTests : LevelTest
         Engine.Run(0.5f);
         Assert.Equal(new Vector3(20, 0, 20), truck.transform.position);
         Assert.Equal(Yaw(truck, player.transform.position), truck.transform.rotation.eulerAngles.y, 1.5f);
+
+        // The second shot restarts the fire loop; it does not add a second one.
+        Engine.Run(0.6f);
+        Assert.Equal(70, player.playerCurrentHealth);
+        Assert.Equal(70, target.currentHealth);
+        gunTruck.GetComponent<EnemyScript>().setDamage(100, gunTruck.transform.position);
+        Engine.Run(1);
+        Assert.Equal(70, target.currentHealth);
     }
 
     [Fact]
