@@ -457,12 +457,12 @@ public class PrisonerBehaviour : MonoBehaviour
             enemyAgent.speed = 0;
             enemyTarget.GetComponentInChildren<Animator>().SetInteger("State", 19);
 
-            PrisonerBehaviour tempbehav = enemyTarget.GetComponent<PrisonerBehaviour>();
-            tempbehav.CarryItem.SetActive(false);
+            PrisonerBehaviour enemyBehaviour = enemyTarget.GetComponent<PrisonerBehaviour>();
+            enemyBehaviour.CarryItem.SetActive(false);
             stolenItem.SetActive(true);
             yield return new WaitForSeconds(2f);
             counter = TCount;
-            Point[] targets = tempbehav.TargetPoints;
+            Point[] targets = enemyBehaviour.TargetPoints;
             // Every second waypoint of the victim's route becomes this thief, at indices 0, 2, 4
             // and so on.
             for (int i = 0; i < targets.Length; i += 2)
@@ -470,7 +470,7 @@ public class PrisonerBehaviour : MonoBehaviour
                 targets[i] = GetComponent<Point>();
             }
             enemyAgent.speed = initialSpeed;
-            tempbehav.thiefTarget = this.gameObject;
+            enemyBehaviour.thiefTarget = this.gameObject;
         }
 
     }
@@ -817,11 +817,11 @@ public class PrisonerBehaviour : MonoBehaviour
 			// flipped because GUI coordinates grow downward.
 			Vector3 clampedPos = new Vector3 (Mathf.Clamp (pos2D.x, Screen.width / 2f - Radial/2, Screen.width / 2f + Radial/2), Mathf.Clamp (Screen.height - pos2D.y,  Screen.height / 2f - Radial/2, Screen.height / 2f + Radial/2), pos2D.z);
 
-			Vector2 lineOnTerrain = new Vector2 (Screen.width / 2f - clampedPos.x, Screen.height / 2f - clampedPos.y);
+			Vector2 toCentre = new Vector2 (Screen.width / 2f - clampedPos.x, Screen.height / 2f - clampedPos.y);
 			// The clamp to a circle of radius Radial/2 puts the pointer on a ring rather than in
 			// box corners.
-			lineOnTerrain = Vector2.ClampMagnitude (lineOnTerrain, Radial / 2);
-			Rect I_Rect = new Rect (Screen.width / 2f - lineOnTerrain.x - IndicatorDimension.x / 2, Screen.height / 2f - lineOnTerrain.y - IndicatorDimension.y / 2, IndicatorDimension.x, IndicatorDimension.y);
+			toCentre = Vector2.ClampMagnitude (toCentre, Radial / 2);
+			Rect I_Rect = new Rect (Screen.width / 2f - toCentre.x - IndicatorDimension.x / 2, Screen.height / 2f - toCentre.y - IndicatorDimension.y / 2, IndicatorDimension.x, IndicatorDimension.y);
 
 			GUI.DrawTexture (I_Rect, Indicator);               
     }
