@@ -42,7 +42,7 @@ public class PrisonerBehaviour : MonoBehaviour
     public float shootDamage = 1f;
 	Transform _PointerTarget;
 	/// <summary>
-	/// Half-width of the pointer box scales with screen width: on a 1600-pixel screen this is 375 *
+	/// Side of the pointer box, scaled with screen width: on a 1600-pixel screen this is 375 *
 	/// 1600 / 800 = 750 pixels.
 	/// </summary>
 	float Radial = 375f * Screen.width/800f;
